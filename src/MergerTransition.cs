@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Graphics;
+
+namespace GIFSlideshow
+{
+    public class MergerTransition : Effects
+    {
+        private int angle;
+        private WriteableBitmap _wbEffect;
+        private Canvas canvas = new Canvas();
+        private Image image = new Image();
+        private List<WriteableBitmap> WBitmapList = new List<WriteableBitmap>();
+        public MergerTransition()
+        {
+
+        }
+        private Image iamgebg=null;
+        private Image imagesource=null;
+        public override WriteableBitmap getCurrentBitmap(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
+        {
+            if (_wbEffect == null)
+                _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+            
+            if (iamgebg == null)
+            {
+                 iamgebg = new Image();
+                 iamgebg.Source = bgBitmap;
+                 iamgebg.Width = bgBitmap.PixelWidth;
+                 iamgebg.Height = bgBitmap.PixelHeight;
+                 imagesource = new Image();
+                imagesource.Source = EffectBitmap;
+                imagesource.Width = bgBitmap.PixelWidth;
+                imagesource.Height = bgBitmap.PixelHeight;
+                _wbEffect.Render(iamgebg, null);
+                _wbEffect.Invalidate();
+            }
+            if (WBitmapList.Count == 0)
+            {
+                getSixBitmap(EffectBitmap);
+            }
+            getCurrentEffect(EffectBitmap);
+            return _wbEffect;
+        }
+        private void getSixBitmap(WriteableBitmap EffectBitmap) 
+        {
+            int i1 = EffectBitmap.PixelWidth / 3;
+            int i2 = EffectBitmap.PixelHeight / 2;
+
+            WriteableBitmap wb1 = new WriteableBitmap(i1, i2);
+            TranslateTransform translateTransform = new TranslateTransform();
+            translateTransform.X = 0;
+            translateTransform.Y = 0;
+            wb1.Render(imagesource, translateTransform);
+            wb1.Invalidate();
+            WBitmapList.Add(wb1);
+
+            WriteableBitmap wb2 = new WriteableBitmap(i1, i2);
+            translateTransform.X = -i1;
+            translateTransform.Y = 0;
+            wb2.Render(imagesource, translateTransform);
+            wb2.Invalidate();
+            WBitmapList.Add(wb2);
+
+            WriteableBitmap wb3 = new WriteableBitmap(i1, i2);
+            translateTransform.X = -i1*2;
+            translateTransform.Y = 0;
+            wb3.Render(imagesource, translateTransform);
+            wb3.Invalidate();
+            WBitmapList.Add(wb3);
+
+
+            WriteableBitmap wb4 = new WriteableBitmap(i1, i2);
+            translateTransform.X = 0;
+            translateTransform.Y = -i2;
+            wb4.Render(imagesource, translateTransform);
+            wb4.Invalidate();
+            WBitmapList.Add(wb4);
+
+            WriteableBitmap wb5 = new WriteableBitmap(i1, i2);
+            translateTransform.X = -i1;
+            translateTransform.Y = -i2;
+            wb5.Render(imagesource, translateTransform);
+            wb5.Invalidate();
+            WBitmapList.Add(wb5);
+
+            WriteableBitmap wb6 = new WriteableBitmap(i1, i2);
+            translateTransform.X = -i1 * 2;
+            translateTransform.Y = -i2;
+            wb6.Render(imagesource, translateTransform);
+            wb6.Invalidate();
+            WBitmapList.Add(wb6);
+        }
+        private void getCurrentEffect(WriteableBitmap EffectBitmap)
+        {
+            int i1 = EffectBitmap.PixelWidth / 3;
+            int i2 = EffectBitmap.PixelHeight / 2;
+            if (angle == 0)
+            {
+                image.Source = WBitmapList[0];
+                image.Width =WBitmapList[0].PixelWidth;
+                image.Height = WBitmapList[0].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X = 0;
+                translateTransform.Y = 0;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            else if(angle==4)
+            {
+                image.Source = WBitmapList[1];
+                image.Width = WBitmapList[1].PixelWidth;
+                image.Height = WBitmapList[1].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X = i1;
+                translateTransform.Y = 0;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            else if(angle==2)
+            {
+                image.Source = WBitmapList[2];
+                image.Width = WBitmapList[2].PixelWidth;
+                image.Height = WBitmapList[2].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X = i1 *2;
+                translateTransform.Y = 0;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            else if(angle==3)
+            {
+                image.Source = WBitmapList[3];
+                image.Width = WBitmapList[3].PixelWidth;
+                image.Height = WBitmapList[3].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X =0 ;
+                translateTransform.Y = i2;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            else if(angle==5)
+            {
+                image.Source = WBitmapList[4];
+                image.Width = WBitmapList[4].PixelWidth;
+                image.Height = WBitmapList[4].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X = i1;
+                translateTransform.Y = i2;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            else if(angle==1)
+            {
+                image.Source = WBitmapList[5];
+                image.Width = WBitmapList[5].PixelWidth;
+                image.Height = WBitmapList[5].PixelHeight;
+                TranslateTransform translateTransform = new TranslateTransform();
+                translateTransform.X = i1 *2;
+                translateTransform.Y = i2;
+                _wbEffect.Render(image, translateTransform);
+                _wbEffect.Invalidate();
+            }
+            angle++;
+
+
+        }
+    }
+}

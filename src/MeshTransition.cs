@@ -1,0 +1,203 @@
+using System;
+using System.Windows.Media.Imaging;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows;
+using System.Windows.Shapes;
+using ViscomsoftImageExt.IO.Jpeg;
+
+namespace GIFSlideshow
+{
+    public class MeshTransition : Effects
+    {
+        Random rand = new Random(DateTime.Now.Second);
+        Canvas canvas1 = new Canvas();
+        Image imageBg;
+        WriteableBitmap _wbEffect;
+        WriteableBitmap _wbBg;
+        PointCollection StarPointCollection = new PointCollection();
+        Polygon _StarPolygon = new Polygon();
+        ImageBrush _ImageBrush = new ImageBrush();
+
+        double _dHeightOffset;
+        double _dWidthOffset;
+
+        double rectCenetrLeft;
+        double rectCenetrTop;
+        double _dheight;
+        int _iFrameCount;
+        public override WriteableBitmap getCurrentBitmap(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
+        {
+
+            if (imageBg == null)
+            {
+                imageBg = new Image();
+                imageBg.Source = EffectBitmap;
+                imageBg.Width = EffectBitmap.PixelWidth;
+                imageBg.Height = EffectBitmap.PixelHeight;
+                canvas1.Children.Add(imageBg);
+                RemoveAllResource();
+
+                _dWidthOffset = EffectBitmap.PixelWidth / 3.0;
+                _dHeightOffset = EffectBitmap.PixelHeight / 3.0;
+                _dheight = EffectBitmap.PixelHeight / 40.0;
+            }
+
+            if (wbtemp == null)
+            {
+                getCurrentEffect(EffectBitmap, bgBitmap);
+            }
+
+            getCurrentEffect2(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+
+            _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+
+            _wbEffect.Render(canvas1, null);
+            _wbEffect.Invalidate();
+
+            return _wbEffect;
+        }
+
+        WriteableBitmap wbtemp;
+        private void getCurrentEffect(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
+        {
+            wbtemp = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+
+            int iTop = 0;
+            int iNum = 5;
+            int iAlpha = 0xff;
+
+            bool b = false;
+            for (int j = 0; j < 40; j++)
+            {
+                iTop = (int)(j * _dheight);
+                for (int m = iTop; m < (int)(_dheight / 1.5) + iTop; m++)
+                {
+                    // rem the line
+                    if (m % 3 == 0)
+                    {
+                        b = true;
+                    }
+
+                    for (int i = 0; i < EffectBitmap.PixelWidth; i++)
+                    {
+                        if (iNum >= 5)
+                        {
+                            i += 3;
+                            iNum = 0;
+
+                            if (i >= EffectBitmap.PixelWidth)
+                            {
+                                b = true;
+                            }
+
+                            // rem verticual line
+                            if (i % 3 == 0)
+                            {
+                                b = true;
+                            }
+
+                            iAlpha = 0xff;
+                        }
+                        int index = m * EffectBitmap.PixelWidth + i;
+                        int iColor = 0;
+                        if (b)
+                        {
+                            iColor = bgBitmap.Pixels[index];
+                        }
+                        else
+                        {
+                            iColor = EffectBitmap.Pixels[index];
+                        }
+
+                        int iB = iColor & 0xFF;
+                        iColor >>= 8;
+                        int iG = iColor & 0xFF;
+                        iColor >>= 8;
+                        int iR = iColor & 0xFF;
+                        int iA = iAlpha;
+
+                        int iNewColor = iB | iG << 8 | iR << 16 | iA << 24;
+                        wbtemp.Pixels[index] = iNewColor;
+
+                        iNum++;
+                        b = false;
+                        iAlpha = 0xff;
+                    }
+                }
+            }
+            wbtemp.Invalidate();
+
+            JpegEncoder encorder = new JpegEncoder();
+            string str64 = encorder.EncodeToString(wbtemp);
+            byte[] filebytes = Convert.FromBase64String(str64);
+            System.IO.Stream myStream = new System.IO.MemoryStream(filebytes);
+            BitmapImage img = new BitmapImage();
+            img.SetSource(myStream);
+            _ImageBrush.ImageSource = img;
+
+            myStream.Dispose();
+            myStream.Close();
+        }
+
+        #region Animation
+        private void getCurrentEffect2(double CanvasWidth, double CanvasHeight)
+        {
+            _iFrameCount++;
+            RemoveAllResource();
+            canvas1.Width = CanvasWidth;
+            canvas1.Height = CanvasHeight;
+
+            if (_iFrameCount <= 3)
+            {
+                //p1, p2, p3, p4, p5
+
+                Point p1 = new Point(0, rectCenetrTop);
+                Point p2 = new Point(rectCenetrLeft, 0);
+                Point p3 = new Point(CanvasWidth, 0);
+                Point p4 = new Point(CanvasWidth, CanvasHeight);
+                Point p5 = new Point(0, CanvasHeight);
+
+                StarPointCollection.Add(p1);
+                StarPointCollection.Add(p2);
+                StarPointCollection.Add(p3);
+                StarPointCollection.Add(p4);
+                StarPointCollection.Add(p5);
+
+                rectCenetrLeft += _dWidthOffset;
+                rectCenetrTop += _dHeightOffset;
+            }
+            else
+            {
+                if (_iFrameCount == 4)
+                {
+                    rectCenetrLeft = 0;
+                    rectCenetrTop = 0;
+                }
+
+                rectCenetrLeft += _dWidthOffset;
+                rectCenetrTop += _dHeightOffset;
+
+                Point p1 = new Point(rectCenetrLeft, CanvasHeight);
+                Point p2 = new Point(CanvasWidth, rectCenetrTop);
+                Point p3 = new Point(CanvasWidth, CanvasHeight);
+
+                StarPointCollection.Add(p1);
+                StarPointCollection.Add(p3);
+                StarPointCollection.Add(p2);
+            }
+
+            _StarPolygon.Points = StarPointCollection;
+            _StarPolygon.Fill = _ImageBrush;
+            canvas1.Children.Add(_StarPolygon);
+        }
+
+        private void RemoveAllResource()
+        {
+            StarPointCollection.Clear();
+            canvas1.Children.Remove(_StarPolygon);
+        }
+
+        #endregion
+    }
+}
