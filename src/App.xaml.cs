@@ -68,7 +68,7 @@ namespace GIFSlideshow
                     applicationCulture = new System.Globalization.CultureInfo("tr-tr");
                     System.Threading.Thread.CurrentThread.CurrentUICulture = applicationCulture;
                 }
-                else if (strCulture.Substring(0, 2) == "hr")
+                else if (strCulture.Substring(0, 2) == "hu")
                 {
                     applicationCulture = new System.Globalization.CultureInfo("hu-hu");
                     System.Threading.Thread.CurrentThread.CurrentUICulture = applicationCulture;
