@@ -119,11 +119,6 @@ namespace GIFSlideshow
               uint g = (uint)(green2 * (alpha) + green * (1 - alpha));
               uint b = (uint)(red2 * (alpha) + red * (1 - alpha));
 
-              if (w == 0)
-              {
-                  r = g = b = 0;
-              }
-
               int temp = (Int32)(b | g << 8 | r << 16 | 0xFF000000) ;
 
               _wbEffect.Pixels[idx] = temp;
