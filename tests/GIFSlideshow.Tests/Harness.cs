@@ -101,9 +101,9 @@ namespace GIFSlideshow.Tests
         /// <summary>
         /// The largest difference of the red, green and blue channels.
         /// </summary>
-        internal static int Distance(int a, int b)
+        internal static int Distance(int a, uint b)
         {
-            return Enumerable.Range(0, 3).Max(i => Math.Abs(((a >> (i * 8)) & 0xff) - ((b >> (i * 8)) & 0xff)));
+            return Enumerable.Range(0, 3).Max(i => Math.Abs(((a >> (i * 8)) & 0xff) - (int)((b >> (i * 8)) & 0xff)));
         }
     }
 }
