@@ -18,7 +18,7 @@ namespace GIFSlideshow.Tests
         }
 
         [Fact]
-        public void Save_before_a_login_asks_for_one()
+        public void Save_before_a_login_opens_Login_which_Cancel_closes()
         {
             Harness.Start();
 
@@ -26,6 +26,8 @@ namespace GIFSlideshow.Tests
 
             Assert.Equal("MessageBox: You need login first!", Harness.Shown[0]);
             Assert.IsType<Login>(Harness.Top);
+            Harness.Click("CancelButton");
+            Assert.IsType<MainPage>(Harness.Top);
         }
 
         [Fact]
