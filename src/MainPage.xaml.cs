@@ -22,7 +22,7 @@ namespace GIFSlideshow
         private SelectEffect _selectEffect;                                 // open effect dialog
         private Login _login;                                               // last login dialog
         private bool _bIsLogin;                                             // a login has succeeded
-        private byte[] _bGifData;                                           // the GIF that Generate made
+        private byte[] _gifData;                                           // the GIF that Generate made
 
         public MainPage()
         {
@@ -125,7 +125,7 @@ namespace GIFSlideshow
                 using (MemoryStream stream = new MemoryStream())
                 {
                     SixLabors.ImageSharp.ImageExtensions.SaveAsGif(gif, stream);
-                    _bGifData = stream.ToArray();
+                    _gifData = stream.ToArray();
                 }
             }
             MessageBox.Show(app.strbinding.strFinished);
@@ -143,10 +143,10 @@ namespace GIFSlideshow
                 return;
             }
 
-            if (_bGifData == null)
+            if (_gifData == null)
             {
                 btnGenerate_Click(sender, e);
-                if (_bGifData == null)
+                if (_gifData == null)
                 {
                     return;
                 }
@@ -159,7 +159,7 @@ namespace GIFSlideshow
             {
                 using (Stream stream = dialog.OpenFile())
                 {
-                    stream.Write(_bGifData, 0, _bGifData.Length);
+                    stream.Write(_gifData, 0, _gifData.Length);
                 }
             }
         }
