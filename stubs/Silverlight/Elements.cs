@@ -144,8 +144,6 @@ namespace System.Windows
 
         public VerticalAlignment VerticalAlignment { get; set; }
 
-        public string Name { get; set; }
-
         /// <summary>
         /// The x:Name elements of the XAML that built this element, in document order.
         /// </summary>

@@ -166,15 +166,13 @@ namespace System.Windows.Media
 
     public class SkewTransform : Transform
     {
-        public double AngleX { get; set; }
-
         public double AngleY { get; set; }
 
         public double CenterX { get; set; }
 
         public double CenterY { get; set; }
 
-        internal override Matrix Value => Matrix.About(new Matrix(1, Math.Tan(AngleY * Math.PI / 180), Math.Tan(AngleX * Math.PI / 180), 1, 0, 0), CenterX, CenterY);
+        internal override Matrix Value => Matrix.About(new Matrix(1, Math.Tan(AngleY * Math.PI / 180), 0, 1, 0, 0), CenterX, CenterY);
     }
 
     public class TransformCollection : List<Transform>

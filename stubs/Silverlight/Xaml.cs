@@ -27,7 +27,6 @@ namespace System.Windows
                 EventInfo evt = target.GetType().GetEvent(name);
                 if (attribute.Name == x + "Name")
                 {
-                    ((FrameworkElement)target).Name = attribute.Value;
                     ((FrameworkElement)component).Names[attribute.Value] = target;
                 }
                 else if (attribute.Name.Namespace == x)
