@@ -25,7 +25,7 @@ namespace GIFSlideshow
                 imageBg.Height = EffectBitmap.PixelHeight;
                 imageBg.Stretch = Stretch.Fill;
 
-                _wbBg = new WriteableBitmap(bgBitmap.PixelWidth, bgBitmap.PixelHeight);
+                _wbBg = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
                 _wbBg.Render(imageBg, null);
                 _wbBg.Invalidate();
 

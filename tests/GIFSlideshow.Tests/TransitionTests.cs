@@ -40,6 +40,10 @@ namespace GIFSlideshow.Tests
             WriteableBitmap[] frames = Frames(new FadeTransition(), Harness.Plain(4, 4, 0xff0000c0), Harness.Plain(4, 4, 0xff000060));
 
             Assert.Equal(new[] { 0xb0, 0xa0, 0x90, 0x80, 0x70, 0x60 }, frames.Select(f => Pixel(f, 1, 1) & 0xff));
+
+            // A smaller old picture is stretched over the new one's size.
+            frames = Frames(new FadeTransition(), Harness.Plain(2, 2, 0xff0000c0), Harness.Plain(4, 4, 0xff000060));
+            Assert.Equal(new[] { 0xb0, 0xa0, 0x90, 0x80, 0x70, 0x60 }, frames.Select(f => Pixel(f, 3, 3) & 0xff));
         }
 
         [Fact]
