@@ -105,6 +105,7 @@ namespace GIFSlideshow
             getResource("Skew");
             getResource("Down");
             CompositionTarget.Rendering += CompositionTarget_Rendering;
+            Closed += (sender, e) => CompositionTarget.Rendering -= CompositionTarget_Rendering;     // 关闭后停止切换缩略图
         }
 
         /// <summary>

@@ -45,6 +45,15 @@ namespace GIFSlideshow.Tests
 
             Assert.NotNull(first);
             Assert.NotSame(first, image.Source);
+
+            // Once closed, the window no longer steps its thumbnails.
+            ImageSource last = image.Source;
+            Harness.Click("OKButton");
+            for (int i = 0; i < 10; i++)
+            {
+                CompositionTarget.OnRendering();
+            }
+            Assert.Same(last, image.Source);
         }
 
         [Fact]
