@@ -88,7 +88,7 @@ namespace GIFSlideshow
 
                             if (i >= EffectBitmap.PixelWidth)
                             {
-                                b = true;
+                                break;
                             }
 
                             // rem verticual line
