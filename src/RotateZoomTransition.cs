@@ -17,7 +17,7 @@ namespace GIFSlideshow
         private Image image = new Image();
         private TransformGroup transgroup = new TransformGroup();
         private double _dScale = 1;
-        private double _currentScale = 0.1;
+        private double _currentScale = 0;
 
 
         public override WriteableBitmap getCurrentBitmap(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
