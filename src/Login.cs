@@ -66,6 +66,7 @@ namespace GIFSlideshow
             {
                 StreamReader reader = new StreamReader(e.Result);
                 string allResult = reader.ReadToEnd();
+                reader.Close();
                 if (allResult == "success")
                 {
                     string strSqlName = txtUser.Text;                              // 获取用户名
@@ -105,6 +106,10 @@ namespace GIFSlideshow
                     this.MessageBoxChange.Invoke(this, e2);
                     this.DialogResult = false;
                 }
+            }
+            else
+            {
+                MessageBox.Show(e.Error.Message);
             }
         }
         
