@@ -92,32 +92,31 @@ namespace GIFSlideshow
           }
 
           /// <summary>
-          /// h is the row and w the column. The channel names do not match the byte positions, but
-          /// each blended byte is written back to the position it came from, and alpha is forced to
-          /// opaque.
+          /// h is the row and w the column. Each blended byte is written back to the position it
+          /// came from, and alpha is forced to opaque.
           /// </summary>
           private void setPixels(int h, int w, WriteableBitmap EffectBitmap, double alpha)
           {
               int idx = h * EffectBitmap.PixelWidth + w;
               int color_tmp = EffectBitmap.Pixels[idx];
-              uint red2 = (byte)(color_tmp);
+              uint blue2 = (byte)(color_tmp);
               color_tmp >>= 8;
               uint green2 = (byte)(color_tmp);
               color_tmp >>= 8;
-              uint blue2 = (byte)(color_tmp);
+              uint red2 = (byte)(color_tmp);
               color_tmp >>= 8;
 
               color_tmp = _wbEffect.Pixels[idx];
-              uint red = (byte)(color_tmp);
+              uint blue = (byte)(color_tmp);
               color_tmp >>= 8;
               uint green = (byte)(color_tmp);
               color_tmp >>= 8;
-              uint blue = (byte)(color_tmp);
+              uint red = (byte)(color_tmp);
               color_tmp >>= 8;
 
-              uint r = (uint)(blue2 * (alpha) + blue * (1 - alpha));
+              uint r = (uint)(red2 * (alpha) + red * (1 - alpha));
               uint g = (uint)(green2 * (alpha) + green * (1 - alpha));
-              uint b = (uint)(red2 * (alpha) + red * (1 - alpha));
+              uint b = (uint)(blue2 * (alpha) + blue * (1 - alpha));
 
               int temp = (Int32)(b | g << 8 | r << 16 | 0xFF000000) ;
 
