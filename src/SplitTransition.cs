@@ -7,61 +7,61 @@ namespace GIFSlideshow
     public class SplitTransition : Effects
     {
         WriteableBitmap _wbEffect;
-        Image iamgecur = new Image();
-        Image iamgecur2 = new Image();
+        Image imageLeft = new Image();
+        Image imageRight = new Image();
 
         WriteableBitmap _LeftwBitmap;
         WriteableBitmap _RightwBitmap;
         TranslateTransform _translateLeft = new TranslateTransform();
         TranslateTransform _translateRight = new TranslateTransform();
-        Image iamgeBg;
+        Image imageBg;
         int _iRollPos;
-        public override WriteableBitmap getCurrentBitmap(System.Windows.Media.Imaging.WriteableBitmap bgWbitmamp, System.Windows.Media.Imaging.WriteableBitmap EffectWBitmap)
+        public override WriteableBitmap getCurrentBitmap(System.Windows.Media.Imaging.WriteableBitmap bgWBitmap, System.Windows.Media.Imaging.WriteableBitmap EffectWBitmap)
         {
-            if (iamgeBg == null)
+            if (imageBg == null)
             {
-                iamgeBg = new Image();
-                iamgeBg.Source = EffectWBitmap;
-                iamgeBg.Width = EffectWBitmap.PixelWidth;
-                iamgeBg.Height = EffectWBitmap.PixelHeight;
-                getLeftRightBitmap(bgWbitmamp);
+                imageBg = new Image();
+                imageBg.Source = EffectWBitmap;
+                imageBg.Width = EffectWBitmap.PixelWidth;
+                imageBg.Height = EffectWBitmap.PixelHeight;
+                getLeftRightBitmap(bgWBitmap);
             }
 
-            getEffectBitmap(bgWbitmamp);
+            getEffectBitmap(bgWBitmap);
             return _wbEffect;
         }
 
-        private void getEffectBitmap(WriteableBitmap EffectWBitmap)
+        private void getEffectBitmap(WriteableBitmap bgWBitmap)
         {
-            _wbEffect = new WriteableBitmap(EffectWBitmap.PixelWidth, EffectWBitmap.PixelHeight);
-            _wbEffect.Render(iamgeBg, null);
+            _wbEffect = new WriteableBitmap(bgWBitmap.PixelWidth, bgWBitmap.PixelHeight);
+            _wbEffect.Render(imageBg, null);
             _wbEffect.Invalidate();
 
 
             _translateLeft.X = -_iRollPos;
             _translateLeft.Y = 0;
-            iamgecur.Source = _LeftwBitmap;
-            _wbEffect.Render(iamgecur, _translateLeft);
+            imageLeft.Source = _LeftwBitmap;
+            _wbEffect.Render(imageLeft, _translateLeft);
             _wbEffect.Invalidate();
 
 
-            _translateRight.X = _iRollPos +EffectWBitmap.PixelWidth/2;
+            _translateRight.X = _iRollPos +bgWBitmap.PixelWidth/2;
             _translateRight.Y = 0;
-            iamgecur2.Source = _RightwBitmap;
-            _wbEffect.Render(iamgecur2, _translateRight);
+            imageRight.Source = _RightwBitmap;
+            _wbEffect.Render(imageRight, _translateRight);
             _wbEffect.Invalidate();
 
-            _iRollPos += (int)((double)((double)EffectWBitmap.PixelWidth / 2.0f) / 4.9);
+            _iRollPos += (int)((double)bgWBitmap.PixelWidth / 2.0f / 4.9);
         }
 
         private void getLeftRightBitmap(WriteableBitmap bmp)
         {
-            Image iamge = new Image();
-            iamge.Source = bmp;
+            Image image = new Image();
+            image.Source = bmp;
             int _width = bmp.PixelWidth / 2;
 
             _LeftwBitmap = new WriteableBitmap(_width, bmp.PixelHeight);
-            _LeftwBitmap.Render(iamge, null);
+            _LeftwBitmap.Render(image, null);
             _LeftwBitmap.Invalidate();
 
             _RightwBitmap = new WriteableBitmap(_width, bmp.PixelHeight);
@@ -69,7 +69,7 @@ namespace GIFSlideshow
             trans.X = -_width;
             trans.Y = 0;
 
-            _RightwBitmap.Render(iamge, trans);
+            _RightwBitmap.Render(image, trans);
             _RightwBitmap.Invalidate();
         }
     }
