@@ -11,7 +11,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-//COLLECTION
 
 
 namespace GIFSlideshow
@@ -28,7 +27,7 @@ namespace GIFSlideshow
 
         private WriteableBitmap _wbEffect;
 
-        private int angle = 0;
+        private int _iStep = 0;
         /// <summary>
         /// 抽象的函数，方便后面添加特效
         /// </summary>
@@ -39,9 +38,9 @@ namespace GIFSlideshow
         {
             _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
 
-            // angle counts the calls. At 90 degrees, on the third call, the card is edge-on and
+            // _iStep counts the calls. At 90 degrees, on the third call, the card is edge-on and
             // almost nothing shows.
-            if (angle < 3)
+            if (_iStep < 3)
             {
                 getCurrentEffect(bgBitmap);
             }
@@ -62,28 +61,28 @@ namespace GIFSlideshow
             image.Source = EffectBitmap;
             image.Width = EffectBitmap.PixelWidth;
             image.Height = EffectBitmap.PixelHeight;
-            // Past angle 5 no branch runs, and RotationX stays at 180.
-            if (angle == 0)
+            // Past step 5 no branch runs, and RotationX stays at 180.
+            if (_iStep == 0)
             {
                 planeproject.RotationX = 30;
             }
-            else if (angle == 1)
+            else if (_iStep == 1)
             {
                 planeproject.RotationX = 60;
             }
-            else if (angle == 2)
+            else if (_iStep == 2)
             {
                 planeproject.RotationX = 90;
             }
-            else if (angle == 3)
+            else if (_iStep == 3)
             {
                 planeproject.RotationX = 120;
             }
-            else if (angle == 4)
+            else if (_iStep == 4)
             {
                 planeproject.RotationX = 150;
             }
-            else if (angle == 5)
+            else if (_iStep == 5)
             {
                 planeproject.RotationX = 180;
             }
@@ -93,7 +92,7 @@ namespace GIFSlideshow
             canvas.Children.Add(image);
             canvas.Width = EffectBitmap.PixelWidth;
             canvas.Height = EffectBitmap.PixelHeight;
-            angle++;
+            _iStep++;
         }
 
         

@@ -13,7 +13,7 @@ namespace GIFSlideshow
         WriteableBitmap _wbEffect;
         PlaneProjection planeproject = new PlaneProjection();
 
-        int angle;
+        int _iStep;
         int _iImageWidth;
         int _iImageHeight;
 
@@ -166,27 +166,27 @@ namespace GIFSlideshow
 
         private void getCurrentEffect()
         {
-            if (angle == 0)
+            if (_iStep == 0)
             {
                 planeproject.RotationY = 90;
             }
-            else if (angle == 1)
+            else if (_iStep == 1)
             {
                 planeproject.RotationY = 70;
             }
-            else if (angle == 2)
+            else if (_iStep == 2)
             {
                 planeproject.RotationY = 50;
             }
-            else if (angle == 3)
+            else if (_iStep == 3)
             {
                 planeproject.RotationY = 30;
             }
-            else if (angle == 4)
+            else if (_iStep == 4)
             {
                 planeproject.RotationY = 10;
             }
-            else if (angle == 5)
+            else if (_iStep == 5)
             {
                 planeproject.RotationY = 0;
             }
@@ -194,7 +194,7 @@ namespace GIFSlideshow
             int iCount =  canvas.Children.Count;
             for (int i = 0; i < iCount; i++)
             {
-                if (angle < 3)
+                if (_iStep < 3)
                 {
                     ((Image)canvas.Children[i]).Source = SourceSmallBitmapList[i];
                 }
@@ -218,7 +218,7 @@ namespace GIFSlideshow
                 canvas.Children[i].Projection = planeproject;
             }
 
-            angle++;
+            _iStep++;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace GIFSlideshow
 {
     public class MergerTransition : Effects
     {
-        private int angle;
+        private int _iStep;
         private WriteableBitmap _wbEffect;
         private Canvas canvas = new Canvas();
         private Image image = new Image();
@@ -98,7 +98,7 @@ namespace GIFSlideshow
         {
             int i1 = EffectBitmap.PixelWidth / 3;
             int i2 = EffectBitmap.PixelHeight / 2;
-            if (angle == 0)
+            if (_iStep == 0)
             {
                 image.Source = WBitmapList[0];
                 image.Width =WBitmapList[0].PixelWidth;
@@ -109,7 +109,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            else if(angle==4)
+            else if(_iStep==4)
             {
                 image.Source = WBitmapList[1];
                 image.Width = WBitmapList[1].PixelWidth;
@@ -120,7 +120,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            else if(angle==2)
+            else if(_iStep==2)
             {
                 image.Source = WBitmapList[2];
                 image.Width = WBitmapList[2].PixelWidth;
@@ -131,7 +131,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            else if(angle==3)
+            else if(_iStep==3)
             {
                 image.Source = WBitmapList[3];
                 image.Width = WBitmapList[3].PixelWidth;
@@ -142,7 +142,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            else if(angle==5)
+            else if(_iStep==5)
             {
                 image.Source = WBitmapList[4];
                 image.Width = WBitmapList[4].PixelWidth;
@@ -153,7 +153,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            else if(angle==1)
+            else if(_iStep==1)
             {
                 image.Source = WBitmapList[5];
                 image.Width = WBitmapList[5].PixelWidth;
@@ -164,7 +164,7 @@ namespace GIFSlideshow
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
-            angle++;
+            _iStep++;
 
 
         }

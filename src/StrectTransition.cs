@@ -12,7 +12,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-//COLLECTION
 
 
 namespace GIFSlideshow
@@ -33,7 +32,7 @@ namespace GIFSlideshow
 
         private WriteableBitmap _wbEffect;
 
-        private int angle = 0;
+        private int _iStep = 0;
         double _dLeftValue = 0;
         private Image imagebg;
         /// <summary>
@@ -72,29 +71,29 @@ namespace GIFSlideshow
             image.Source = EffectBitmap;
             image.Width = EffectBitmap.PixelWidth;
             image.Height = EffectBitmap.PixelHeight;
-            // After the sixth call angle passes 5 and no branch runs. The group keeps its last
+            // After the sixth call _iStep passes 5 and no branch runs. The group keeps its last
             // 0-degree transforms, so any further frames draw the picture flat.
-            if (angle == 0)
+            if (_iStep == 0)
             {
                 SetEffectValue(80);
             }
-            else if (angle == 1)
+            else if (_iStep == 1)
             {
                 SetEffectValue(65);
             }
-            else if (angle == 2)
+            else if (_iStep == 2)
             {
                 SetEffectValue(45);
             }
-            else if (angle == 3)
+            else if (_iStep == 3)
             {
                 SetEffectValue(25);
             }
-            else if (angle == 4)
+            else if (_iStep == 4)
             {
                 SetEffectValue(10);
             }
-            else if (angle == 5)
+            else if (_iStep == 5)
             {
                 SetEffectValue(0);
             }
@@ -105,7 +104,7 @@ namespace GIFSlideshow
             canvas.Children.Add(image);
             canvas.Width = EffectBitmap.PixelWidth;
             canvas.Height = EffectBitmap.PixelHeight;
-            angle++;
+            _iStep++;
         }
 
         /// <summary>
