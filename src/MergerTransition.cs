@@ -18,24 +18,24 @@ namespace GIFSlideshow
         {
 
         }
-        private Image iamgebg=null;
+        private Image imagebg=null;
         private Image imagesource=null;
         public override WriteableBitmap getCurrentBitmap(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
         {
             if (_wbEffect == null)
                 _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
             
-            if (iamgebg == null)
+            if (imagebg == null)
             {
-                 iamgebg = new Image();
-                 iamgebg.Source = bgBitmap;
-                 iamgebg.Width = bgBitmap.PixelWidth;
-                 iamgebg.Height = bgBitmap.PixelHeight;
+                 imagebg = new Image();
+                 imagebg.Source = bgBitmap;
+                 imagebg.Width = bgBitmap.PixelWidth;
+                 imagebg.Height = bgBitmap.PixelHeight;
                  imagesource = new Image();
                 imagesource.Source = EffectBitmap;
                 imagesource.Width = bgBitmap.PixelWidth;
                 imagesource.Height = bgBitmap.PixelHeight;
-                _wbEffect.Render(iamgebg, null);
+                _wbEffect.Render(imagebg, null);
                 _wbEffect.Invalidate();
             }
             if (WBitmapList.Count == 0)
@@ -47,10 +47,10 @@ namespace GIFSlideshow
         }
         private void getSixBitmap(WriteableBitmap EffectBitmap) 
         {
-            int i1 = EffectBitmap.PixelWidth / 3;
-            int i2 = EffectBitmap.PixelHeight / 2;
+            int iTileWidth = EffectBitmap.PixelWidth / 3;
+            int iTileHeight = EffectBitmap.PixelHeight / 2;
 
-            WriteableBitmap wb1 = new WriteableBitmap(i1, i2);
+            WriteableBitmap wb1 = new WriteableBitmap(iTileWidth, iTileHeight);
             TranslateTransform translateTransform = new TranslateTransform();
             translateTransform.X = 0;
             translateTransform.Y = 0;
@@ -58,46 +58,46 @@ namespace GIFSlideshow
             wb1.Invalidate();
             WBitmapList.Add(wb1);
 
-            WriteableBitmap wb2 = new WriteableBitmap(i1, i2);
-            translateTransform.X = -i1;
+            WriteableBitmap wb2 = new WriteableBitmap(iTileWidth, iTileHeight);
+            translateTransform.X = -iTileWidth;
             translateTransform.Y = 0;
             wb2.Render(imagesource, translateTransform);
             wb2.Invalidate();
             WBitmapList.Add(wb2);
 
-            WriteableBitmap wb3 = new WriteableBitmap(i1, i2);
-            translateTransform.X = -i1*2;
+            WriteableBitmap wb3 = new WriteableBitmap(iTileWidth, iTileHeight);
+            translateTransform.X = -iTileWidth*2;
             translateTransform.Y = 0;
             wb3.Render(imagesource, translateTransform);
             wb3.Invalidate();
             WBitmapList.Add(wb3);
 
 
-            WriteableBitmap wb4 = new WriteableBitmap(i1, i2);
+            WriteableBitmap wb4 = new WriteableBitmap(iTileWidth, iTileHeight);
             translateTransform.X = 0;
-            translateTransform.Y = -i2;
+            translateTransform.Y = -iTileHeight;
             wb4.Render(imagesource, translateTransform);
             wb4.Invalidate();
             WBitmapList.Add(wb4);
 
-            WriteableBitmap wb5 = new WriteableBitmap(i1, i2);
-            translateTransform.X = -i1;
-            translateTransform.Y = -i2;
+            WriteableBitmap wb5 = new WriteableBitmap(iTileWidth, iTileHeight);
+            translateTransform.X = -iTileWidth;
+            translateTransform.Y = -iTileHeight;
             wb5.Render(imagesource, translateTransform);
             wb5.Invalidate();
             WBitmapList.Add(wb5);
 
-            WriteableBitmap wb6 = new WriteableBitmap(i1, i2);
-            translateTransform.X = -i1 * 2;
-            translateTransform.Y = -i2;
+            WriteableBitmap wb6 = new WriteableBitmap(iTileWidth, iTileHeight);
+            translateTransform.X = -iTileWidth * 2;
+            translateTransform.Y = -iTileHeight;
             wb6.Render(imagesource, translateTransform);
             wb6.Invalidate();
             WBitmapList.Add(wb6);
         }
         private void getCurrentEffect(WriteableBitmap EffectBitmap)
         {
-            int i1 = EffectBitmap.PixelWidth / 3;
-            int i2 = EffectBitmap.PixelHeight / 2;
+            int iTileWidth = EffectBitmap.PixelWidth / 3;
+            int iTileHeight = EffectBitmap.PixelHeight / 2;
             if (_iStep == 0)
             {
                 image.Source = WBitmapList[0];
@@ -115,7 +115,7 @@ namespace GIFSlideshow
                 image.Width = WBitmapList[1].PixelWidth;
                 image.Height = WBitmapList[1].PixelHeight;
                 TranslateTransform translateTransform = new TranslateTransform();
-                translateTransform.X = i1;
+                translateTransform.X = iTileWidth;
                 translateTransform.Y = 0;
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
@@ -126,7 +126,7 @@ namespace GIFSlideshow
                 image.Width = WBitmapList[2].PixelWidth;
                 image.Height = WBitmapList[2].PixelHeight;
                 TranslateTransform translateTransform = new TranslateTransform();
-                translateTransform.X = i1 *2;
+                translateTransform.X = iTileWidth *2;
                 translateTransform.Y = 0;
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
@@ -138,7 +138,7 @@ namespace GIFSlideshow
                 image.Height = WBitmapList[3].PixelHeight;
                 TranslateTransform translateTransform = new TranslateTransform();
                 translateTransform.X =0 ;
-                translateTransform.Y = i2;
+                translateTransform.Y = iTileHeight;
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
@@ -148,8 +148,8 @@ namespace GIFSlideshow
                 image.Width = WBitmapList[4].PixelWidth;
                 image.Height = WBitmapList[4].PixelHeight;
                 TranslateTransform translateTransform = new TranslateTransform();
-                translateTransform.X = i1;
-                translateTransform.Y = i2;
+                translateTransform.X = iTileWidth;
+                translateTransform.Y = iTileHeight;
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
@@ -159,8 +159,8 @@ namespace GIFSlideshow
                 image.Width = WBitmapList[5].PixelWidth;
                 image.Height = WBitmapList[5].PixelHeight;
                 TranslateTransform translateTransform = new TranslateTransform();
-                translateTransform.X = i1 *2;
-                translateTransform.Y = i2;
+                translateTransform.X = iTileWidth *2;
+                translateTransform.Y = iTileHeight;
                 _wbEffect.Render(image, translateTransform);
                 _wbEffect.Invalidate();
             }
