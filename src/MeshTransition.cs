@@ -11,7 +11,7 @@ namespace GIFSlideshow
     public class MeshTransition : Effects
     {
         Random rand = new Random(DateTime.Now.Second);
-        Canvas canvas1 = new Canvas();
+        Canvas canvas = new Canvas();
         Image imageBg;
         WriteableBitmap _wbEffect;
         WriteableBitmap _wbBg;
@@ -35,7 +35,7 @@ namespace GIFSlideshow
                 imageBg.Source = EffectBitmap;
                 imageBg.Width = EffectBitmap.PixelWidth;
                 imageBg.Height = EffectBitmap.PixelHeight;
-                canvas1.Children.Add(imageBg);
+                canvas.Children.Add(imageBg);
                 RemoveAllResource();
 
                 _dWidthOffset = EffectBitmap.PixelWidth / 3.0;
@@ -52,7 +52,7 @@ namespace GIFSlideshow
 
             _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
 
-            _wbEffect.Render(canvas1, null);
+            _wbEffect.Render(canvas, null);
             _wbEffect.Invalidate();
 
             return _wbEffect;
@@ -145,8 +145,8 @@ namespace GIFSlideshow
         {
             _iFrameCount++;
             RemoveAllResource();
-            canvas1.Width = CanvasWidth;
-            canvas1.Height = CanvasHeight;
+            canvas.Width = CanvasWidth;
+            canvas.Height = CanvasHeight;
 
             if (_iFrameCount <= 3)
             {
@@ -189,13 +189,13 @@ namespace GIFSlideshow
 
             _StarPolygon.Points = StarPointCollection;
             _StarPolygon.Fill = _ImageBrush;
-            canvas1.Children.Add(_StarPolygon);
+            canvas.Children.Add(_StarPolygon);
         }
 
         private void RemoveAllResource()
         {
             StarPointCollection.Clear();
-            canvas1.Children.Remove(_StarPolygon);
+            canvas.Children.Remove(_StarPolygon);
         }
 
         #endregion

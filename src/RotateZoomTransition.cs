@@ -10,7 +10,7 @@ namespace GIFSlideshow
     public class RotateZoomTransition:Effects
     {
 
-        private Canvas canvas1 = new Canvas();
+        private Canvas canvas = new Canvas();
        private WriteableBitmap _wbEffect;
         private Image imageBg;
         private int _iAngle = 0;
@@ -53,7 +53,7 @@ namespace GIFSlideshow
 
             _iAngle = _iAngle + 60;
 
-            canvas1.Children.Add(image);
+            canvas.Children.Add(image);
 
             RotateTransform transrotate = new RotateTransform();
             transrotate.CenterX = EffectBitmap.PixelWidth / 2;
@@ -82,7 +82,7 @@ namespace GIFSlideshow
 
 
 
-            canvas1.Children.Remove(image);
+            canvas.Children.Remove(image);
 
           
         }

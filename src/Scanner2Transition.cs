@@ -10,7 +10,7 @@ namespace GIFSlideshow
 {
     public class Scanner2Transition : Effects
     {
-        private Canvas canvas1 = new Canvas();
+        private Canvas canvas = new Canvas();
         private PointCollection ScannerPointCollection1 = new PointCollection();
         private PointCollection ScannerPointCollection2 = new PointCollection();
         private PointCollection ScannerPointCollection3 = new PointCollection();
@@ -69,13 +69,13 @@ imageBg.Source = bgwb;
 imageBg.Width = bgwb.PixelWidth;
 imageBg.Height = bgwb.PixelHeight;
                 
-                canvas1.Children.Add(imageBg);
+                canvas.Children.Add(imageBg);
             }
             int iCanvasWidth = bmp.PixelWidth;
             int iCanvasHeight = bmp.PixelHeight;
             getCurrentEffect(iCanvasWidth, iCanvasHeight);
             _wbEffect = new WriteableBitmap(iCanvasWidth, iCanvasHeight);
-            _wbEffect.Render(canvas1, null);
+            _wbEffect.Render(canvas, null);
             _wbEffect.Invalidate();
             return _wbEffect;
         }
@@ -83,8 +83,8 @@ imageBg.Height = bgwb.PixelHeight;
         {
             _iFrameCount++;
             RemoveAllResource();
-            canvas1.Width = CanvasWidth;
-            canvas1.Height = CanvasHeight;
+            canvas.Width = CanvasWidth;
+            canvas.Height = CanvasHeight;
             if (ScannerPointCollection1.Count == 0)
             {
                 AddPointWidth(CanvasWidth, CanvasHeight);
@@ -122,13 +122,13 @@ imageBg.Height = bgwb.PixelHeight;
             }
             _ScannerPolygonY.Fill = _ImageBrush;
             _ScannerPolygon.Fill = _ImageBrush;
-            canvas1.Children.Add(_ScannerPolygon);
-            canvas1.Children.Add(_ScannerPolygonY);
+            canvas.Children.Add(_ScannerPolygon);
+            canvas.Children.Add(_ScannerPolygonY);
         }
         private void RemoveAllResource()
         {
-            canvas1.Children.Remove(_ScannerPolygon);
-            canvas1.Children.Remove(_ScannerPolygonY);
+            canvas.Children.Remove(_ScannerPolygon);
+            canvas.Children.Remove(_ScannerPolygonY);
         }
         private void AddPointWidth(double CanvasWidth, double CanvasHeight)
         {

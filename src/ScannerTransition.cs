@@ -15,7 +15,7 @@ namespace GIFSlideshow
     public class ScannerTransition:Effects
     {
 
-        private Canvas canvas1 = new Canvas();
+        private Canvas canvas = new Canvas();
         private Image imageBg;
 
         private WriteableBitmap _wbEffect;
@@ -69,7 +69,7 @@ namespace GIFSlideshow
                 imageBg.Source = bgwb;
                 imageBg.Width = bgwb.PixelWidth;
                 imageBg.Height = bgwb.PixelHeight;
-                canvas1.Children.Add(imageBg);
+                canvas.Children.Add(imageBg);
 
             }
 
@@ -80,7 +80,7 @@ namespace GIFSlideshow
 
             getCurrentEffect(iWidth, iHeight);
             _wbEffect = new WriteableBitmap(iWidth,iHeight);
-            _wbEffect.Render(canvas1, null);
+            _wbEffect.Render(canvas, null);
             _wbEffect.Invalidate();
             return _wbEffect;
         }
@@ -90,8 +90,8 @@ namespace GIFSlideshow
         {
             _iFrameCount++;
             RemoveAllResource();
-            canvas1.Width = CanvasWidth;
-            canvas1.Height = CanvasHeight;
+            canvas.Width = CanvasWidth;
+            canvas.Height = CanvasHeight;
             _ScannerPolygon = new Polygon();
  
 
@@ -128,14 +128,14 @@ namespace GIFSlideshow
 
             _ScannerPolygon.Fill = _ImageBrush;
 
-            canvas1.Children.Add(_ScannerPolygon);
+            canvas.Children.Add(_ScannerPolygon);
 
         }
 
         private void RemoveAllResource()
         {
  
-            canvas1.Children.Remove(_ScannerPolygon);
+            canvas.Children.Remove(_ScannerPolygon);
         }
 
         private void AddPoint(double CanvasWidth,double CanvasHeight)

@@ -28,7 +28,7 @@ namespace GIFSlideshow
     /// frame.
     /// </summary>
     private Rectangle rectCenter = new Rectangle();
-      private Canvas canvas1 = new Canvas();
+      private Canvas canvas = new Canvas();
       private Image imageBg = new Image();
       private PointCollection StarPointCollection = new PointCollection();
       WriteableBitmap _wbEffect;
@@ -81,7 +81,7 @@ namespace GIFSlideshow
               imageBg.Source = _wbBg;
               imageBg.Width = _wbBg.PixelWidth;
               imageBg.Height = _wbBg.PixelHeight;
-              canvas1.Children.Add(imageBg);
+              canvas.Children.Add(imageBg);
 
               RemoveAllResource();
           }
@@ -101,8 +101,8 @@ namespace GIFSlideshow
               // A new bitmap each frame, so frames returned earlier are not overwritten by later
               // ones.
               _wbEffect = new WriteableBitmap(width, height);
-              canvas1.Background = _ImageBgBrush;
-              _wbEffect.Render(canvas1,null);
+              canvas.Background = _ImageBgBrush;
+              _wbEffect.Render(canvas,null);
               _wbEffect.Invalidate();
           }
 
@@ -118,11 +118,11 @@ namespace GIFSlideshow
           // Drops the previous frame's points and removes the star and square from the canvas, so
           // they are re-added above imageBg, which stays the first child.
           RemoveAllResource();
-          canvas1.Width = CanvasWidth;
-          canvas1.Height = CanvasHeight;
+          canvas.Width = CanvasWidth;
+          canvas.Height = CanvasHeight;
       
 
-          canvas1.Children.Add(rectCenter);
+          canvas.Children.Add(rectCenter);
           double centerPointX = CanvasWidth / 2;
           double centerPointY = CanvasHeight / 2;
 
@@ -171,16 +171,16 @@ namespace GIFSlideshow
           _StarPolygon.Fill = _ImageBrush;
         
 
-          canvas1.Children.Add(_StarPolygon);
+          canvas.Children.Add(_StarPolygon);
 
-          return canvas1;
+          return canvas;
       }
 
       private void RemoveAllResource()
       {
           StarPointCollection.Clear();
-          canvas1.Children.Remove(_StarPolygon);
-          canvas1.Children.Remove(rectCenter);
+          canvas.Children.Remove(_StarPolygon);
+          canvas.Children.Remove(rectCenter);
 
       }
     
