@@ -22,8 +22,8 @@ namespace GIFSlideshow
         double _dHeightOffset;
         double _dWidthOffset;
 
-        double rectCenetrLeft;
-        double rectCenetrTop;
+        double rectCenterLeft;
+        double rectCenterTop;
         double _dheight;
         int _iFrameCount;
         public override WriteableBitmap getCurrentBitmap(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
@@ -43,12 +43,12 @@ namespace GIFSlideshow
                 _dheight = EffectBitmap.PixelHeight / 40.0;
             }
 
-            if (wbtemp == null)
+            if (wbMesh == null)
             {
                 getCurrentEffect(EffectBitmap, bgBitmap);
             }
 
-            getCurrentEffect2(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+            getCurrentPolygon(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
 
             _wbEffect = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
 
@@ -58,10 +58,10 @@ namespace GIFSlideshow
             return _wbEffect;
         }
 
-        WriteableBitmap wbtemp;
-        private void getCurrentEffect(WriteableBitmap bgBitmap, WriteableBitmap EffectBitmap)
+        WriteableBitmap wbMesh;
+        private void getCurrentEffect(WriteableBitmap EffectBitmap, WriteableBitmap bgBitmap)
         {
-            wbtemp = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
+            wbMesh = new WriteableBitmap(bgBitmap.PixelWidth, bgBitmap.PixelHeight);
 
             int iTop = 0;
             int iNum = 5;
@@ -79,19 +79,19 @@ namespace GIFSlideshow
                         b = true;
                     }
 
-                    for (int i = 0; i < EffectBitmap.PixelWidth; i++)
+                    for (int i = 0; i < bgBitmap.PixelWidth; i++)
                     {
                         if (iNum >= 5)
                         {
                             i += 3;
                             iNum = 0;
 
-                            if (i >= EffectBitmap.PixelWidth)
+                            if (i >= bgBitmap.PixelWidth)
                             {
                                 break;
                             }
 
-                            // rem verticual line
+                            // rem vertical line
                             if (i % 3 == 0)
                             {
                                 b = true;
@@ -99,15 +99,15 @@ namespace GIFSlideshow
 
                             iAlpha = 0xff;
                         }
-                        int index = m * EffectBitmap.PixelWidth + i;
+                        int index = m * bgBitmap.PixelWidth + i;
                         int iColor = 0;
                         if (b)
                         {
-                            iColor = bgBitmap.Pixels[index];
+                            iColor = EffectBitmap.Pixels[index];
                         }
                         else
                         {
-                            iColor = EffectBitmap.Pixels[index];
+                            iColor = bgBitmap.Pixels[index];
                         }
 
                         int iB = iColor & 0xFF;
@@ -118,7 +118,7 @@ namespace GIFSlideshow
                         int iA = iAlpha;
 
                         int iNewColor = iB | iG << 8 | iR << 16 | iA << 24;
-                        wbtemp.Pixels[index] = iNewColor;
+                        wbMesh.Pixels[index] = iNewColor;
 
                         iNum++;
                         b = false;
@@ -126,10 +126,10 @@ namespace GIFSlideshow
                     }
                 }
             }
-            wbtemp.Invalidate();
+            wbMesh.Invalidate();
 
-            JpegEncoder encorder = new JpegEncoder();
-            string str64 = encorder.EncodeToString(wbtemp);
+            JpegEncoder encoder = new JpegEncoder();
+            string str64 = encoder.EncodeToString(wbMesh);
             byte[] filebytes = Convert.FromBase64String(str64);
             System.IO.Stream myStream = new System.IO.MemoryStream(filebytes);
             BitmapImage img = new BitmapImage();
@@ -141,7 +141,7 @@ namespace GIFSlideshow
         }
 
         #region Animation
-        private void getCurrentEffect2(double CanvasWidth, double CanvasHeight)
+        private void getCurrentPolygon(double CanvasWidth, double CanvasHeight)
         {
             _iFrameCount++;
             RemoveAllResource();
@@ -152,8 +152,8 @@ namespace GIFSlideshow
             {
                 //p1, p2, p3, p4, p5
 
-                Point p1 = new Point(0, rectCenetrTop);
-                Point p2 = new Point(rectCenetrLeft, 0);
+                Point p1 = new Point(0, rectCenterTop);
+                Point p2 = new Point(rectCenterLeft, 0);
                 Point p3 = new Point(CanvasWidth, 0);
                 Point p4 = new Point(CanvasWidth, CanvasHeight);
                 Point p5 = new Point(0, CanvasHeight);
@@ -164,22 +164,22 @@ namespace GIFSlideshow
                 StarPointCollection.Add(p4);
                 StarPointCollection.Add(p5);
 
-                rectCenetrLeft += _dWidthOffset;
-                rectCenetrTop += _dHeightOffset;
+                rectCenterLeft += _dWidthOffset;
+                rectCenterTop += _dHeightOffset;
             }
             else
             {
                 if (_iFrameCount == 4)
                 {
-                    rectCenetrLeft = 0;
-                    rectCenetrTop = 0;
+                    rectCenterLeft = 0;
+                    rectCenterTop = 0;
                 }
 
-                rectCenetrLeft += _dWidthOffset;
-                rectCenetrTop += _dHeightOffset;
+                rectCenterLeft += _dWidthOffset;
+                rectCenterTop += _dHeightOffset;
 
-                Point p1 = new Point(rectCenetrLeft, CanvasHeight);
-                Point p2 = new Point(CanvasWidth, rectCenetrTop);
+                Point p1 = new Point(rectCenterLeft, CanvasHeight);
+                Point p2 = new Point(CanvasWidth, rectCenterTop);
                 Point p3 = new Point(CanvasWidth, CanvasHeight);
 
                 StarPointCollection.Add(p1);
