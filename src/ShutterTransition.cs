@@ -19,9 +19,9 @@ namespace GIFSlideshow
         private WriteableBitmap _wbRightBitmap;                       // 右侧图像像素
         private Image imageLeft;                    // 临时左栏图像
         private Image imageRight;                   // 临时右栏图像
-        private TranslateTransform tranlateleft = new TranslateTransform();     // 左偏移
-        private TranslateTransform tranlateright = new TranslateTransform();    // 右偏移
-        private double _iMovePosX;                                         // 每帧水平偏移尺寸
+        private TranslateTransform translateLeft = new TranslateTransform();     // 左偏移
+        private TranslateTransform translateRight = new TranslateTransform();    // 右偏移
+        private double _dMovePosX;                                         // 每帧水平偏移尺寸
         private double _dCurPos;                                    // 当前偏移量
         
         /// <summary>
@@ -40,8 +40,8 @@ namespace GIFSlideshow
                 imageBg.Stretch = System.Windows.Media.Stretch.Fill;
 
                 offsetY = ((double)EffectBitmap.PixelHeight) / 8;        // 高度偏移
-                _iMovePosX = ((double)EffectBitmap.PixelWidth) / 4.8;      // 每帧水平偏移尺寸
-                _dCurPos = _iMovePosX * 6;                               // 当前偏移量
+                _dMovePosX = ((double)EffectBitmap.PixelWidth) / 4.8;      // 每帧水平偏移尺寸
+                _dCurPos = _dMovePosX * 6;                               // 当前偏移量
             }
 
             getCurrentEffect(EffectBitmap);
@@ -60,7 +60,7 @@ namespace GIFSlideshow
             // 左右平面合成
             if (_wbLeftBitmap == null || _wbRightBitmap == null)
             {
-                getLeftBitmap(EffectBitmap);
+                getLeftRightBitmap(EffectBitmap);
             }
 
             // 左面
@@ -77,51 +77,47 @@ namespace GIFSlideshow
                 imageRight.Source = _wbRightBitmap;
             }
                 
-            _dCurPos = _dCurPos - _iMovePosX;
-            tranlateleft.X = -_dCurPos;
-            tranlateleft.Y = 0;
-            _wbEffect.Render(imageLeft, tranlateleft);
+            _dCurPos = _dCurPos - _dMovePosX;
+            translateLeft.X = -_dCurPos;
+            translateLeft.Y = 0;
+            _wbEffect.Render(imageLeft, translateLeft);
             _wbEffect.Invalidate();
 
-            tranlateright.X = _dCurPos;
-            tranlateright.Y = 0;
-            _wbEffect.Render(imageRight, tranlateright);
+            translateRight.X = _dCurPos;
+            translateRight.Y = 0;
+            _wbEffect.Render(imageRight, translateRight);
             _wbEffect.Invalidate();
         }
 
         /// <summary>
         /// 合成左右图片
         /// </summary>
-        private void getLeftBitmap(WriteableBitmap EffectBitmap)
+        private void getLeftRightBitmap(WriteableBitmap EffectBitmap)
         {
-            Image imageBg = new Image();
-            imageBg.Source = EffectBitmap;
-            imageBg.Stretch = System.Windows.Media.Stretch.Fill;
-
             _wbLeftBitmap = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
-            TranslateTransform tranlate = new TranslateTransform();
-            tranlate.X = 0;
+            TranslateTransform translate = new TranslateTransform();
+            translate.X = 0;
             for (int i = 0; i < 4; i++)
             {
-                tranlate.Y = (i * 2 + 1) * offsetY;
+                translate.Y = (i * 2 + 1) * offsetY;
                 Image imageTmp = new Image();
                 imageTmp.Source = getCurrentPixels(EffectBitmap, (int)((i * 2 + 1) * offsetY) - 3);
-                _wbLeftBitmap.Render(imageTmp, tranlate);
+                _wbLeftBitmap.Render(imageTmp, translate);
                 _wbLeftBitmap.Invalidate();
             }
 
             _wbRightBitmap = new WriteableBitmap(EffectBitmap.PixelWidth, EffectBitmap.PixelHeight);
             for (int i = 0; i < 4; i++)
             {
-                tranlate.Y = i * 2 * offsetY;
+                translate.Y = i * 2 * offsetY;
                 Image imageTmp = new Image();
-                int iHeghit = (int)(i * 2 * offsetY) - 3;
-                if (iHeghit < 0)
+                int iPosY = (int)(i * 2 * offsetY) - 3;
+                if (iPosY < 0)
                 {
-                    iHeghit = 0;
+                    iPosY = 0;
                 }
-                imageTmp.Source = getCurrentPixels(EffectBitmap, iHeghit);
-                _wbRightBitmap.Render(imageTmp, tranlate);
+                imageTmp.Source = getCurrentPixels(EffectBitmap, iPosY);
+                _wbRightBitmap.Render(imageTmp, translate);
                 _wbRightBitmap.Invalidate();
             }
         }
@@ -137,16 +133,16 @@ namespace GIFSlideshow
             int Y = iPosY + (int)offsetY + 3;
             if (Y > EffectBitmap.PixelHeight)
             {
-                Y = (int)EffectBitmap.PixelHeight;
+                Y = EffectBitmap.PixelHeight;
             }
 
             for (int h = iPosY; h < Y; h++)
             {
                 for (int w = 0; w < EffectBitmap.PixelWidth; w++)
                 {
-                    int index = h * (int)EffectBitmap.PixelWidth + w;
+                    int index = h * EffectBitmap.PixelWidth + w;
 
-                    int index2 = (h - iPosY) * (int)EffectBitmap.PixelWidth + w;
+                    int index2 = (h - iPosY) * EffectBitmap.PixelWidth + w;
                     int pixels = EffectBitmap.Pixels[index];
 
                     int B = (pixels) & 0xff;    // 取得b，即最后8位
