@@ -17,12 +17,12 @@ namespace GIFSlideshow
         private Image imagebg;                                      // 像素图片
         private Ellipse ellipse = new Ellipse();                    // 椭圆
         private int _iOffset = 4;                                   // 初始间隔
-        private double iCenterX;                                    // 中心X坐标
-        private double iCenterY;                                    // 中心Y坐标
-        private double iWidthOffset;                                // X偏移
-        private double iHeightOffset;                               // Y偏移
-        private double _iCurrentHeightOffset;                       // 当前Y偏移
-        private double _iCurrentWidthOffset;                        // 当前X偏移
+        private double dCenterX;                                    // 中心X坐标
+        private double dCenterY;                                    // 中心Y坐标
+        private double dWidthOffset;                                // X偏移
+        private double dHeightOffset;                               // Y偏移
+        private double _dCurrentHeightOffset;                       // 当前Y偏移
+        private double _dCurrentWidthOffset;                        // 当前X偏移
 
         /// <summary>
         /// 获取当前帧的位图信息
@@ -40,10 +40,10 @@ namespace GIFSlideshow
                 _wbEffect.Render(imagebg, null);
                 _wbEffect.Invalidate();
 
-                iWidthOffset = ((double)EffectBitmap.PixelWidth) / 2 / 5;            // X偏移
-                iHeightOffset = ((double)EffectBitmap.PixelHeight) / 2 / 5;          // Y偏移
-                iCenterX = ((double)EffectBitmap.PixelWidth) / 2;                           // 中心X坐标
-                iCenterY = ((double)EffectBitmap.PixelHeight) / 2;                          // Y坐标
+                dWidthOffset = ((double)EffectBitmap.PixelWidth) / 2 / 5;            // X偏移
+                dHeightOffset = ((double)EffectBitmap.PixelHeight) / 2 / 5;          // Y偏移
+                dCenterX = ((double)EffectBitmap.PixelWidth) / 2;                           // 中心X坐标
+                dCenterY = ((double)EffectBitmap.PixelHeight) / 2;                          // Y坐标
             }
 
             if (_iOffset > 0)
@@ -65,23 +65,23 @@ namespace GIFSlideshow
         /// </summary>
         private void getCurrentEffect(WriteableBitmap EffectBitmap)
         {
-            _iCurrentHeightOffset = iHeightOffset * _iOffset;
-            _iCurrentWidthOffset = iWidthOffset * _iOffset;
-            for (int iPosY = (int)_iCurrentHeightOffset; iPosY < (EffectBitmap.PixelHeight - (int)_iCurrentHeightOffset); iPosY++)
+            _dCurrentHeightOffset = dHeightOffset * _iOffset;
+            _dCurrentWidthOffset = dWidthOffset * _iOffset;
+            for (int iPosY = (int)_dCurrentHeightOffset; iPosY < (EffectBitmap.PixelHeight - (int)_dCurrentHeightOffset); iPosY++)
             {
-                for (int iPosX = (int)_iCurrentWidthOffset; iPosX < (EffectBitmap.PixelWidth - (int)_iCurrentWidthOffset); iPosX++)
+                for (int iPosX = (int)_dCurrentWidthOffset; iPosX < (EffectBitmap.PixelWidth - (int)_dCurrentWidthOffset); iPosX++)
                 {
-                    int X_Offset = Math.Abs((int)iCenterX - iPosX);
+                    int X_Offset = Math.Abs((int)dCenterX - iPosX);
                     double XX = Math.Pow(X_Offset, 2);
 
-                    int Y_Offset = Math.Abs((int)iCenterY - iPosY);
+                    int Y_Offset = Math.Abs((int)dCenterY - iPosY);
                     double YY = Math.Pow(Y_Offset, 2);
 
                     double R = XX + YY;
-                    double iR = Math.Sqrt(R);
+                    double dR = Math.Sqrt(R);
 
-                    int iMaskValue = (int)iHeightOffset * (5 - _iOffset);
-                    if (!(iR > iMaskValue))
+                    int iMaskValue = (int)dHeightOffset * (5 - _iOffset);
+                    if (!(dR > iMaskValue))
                     {                       
                         setPixels(iPosY, iPosX, EffectBitmap, 1);       // 图片像素填充
                     }
@@ -106,7 +106,7 @@ namespace GIFSlideshow
         /// <param name="alpha">颜色深度,取值范围0-1</param>
         private void setPixels(int h, int w,  WriteableBitmap EffectBitmap, double alpha)
         {
-            int index = h * (int)EffectBitmap.PixelWidth + w;
+            int index = h * EffectBitmap.PixelWidth + w;
 
             int pixels = EffectBitmap.Pixels[index];
 

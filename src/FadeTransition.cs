@@ -8,7 +8,7 @@ namespace GIFSlideshow
 {
     public class FadeTransition : Effects
     {
-        private double _iAlpha = 6;
+        private double _dAlpha = 6;
         WriteableBitmap _wbEffect;
 
         Image imageBg;
@@ -31,10 +31,10 @@ namespace GIFSlideshow
 
             }
 
-            _iAlpha--;
+            _dAlpha--;
 
-            if (_iAlpha < 0)
-                _iAlpha = 0;
+            if (_dAlpha < 0)
+                _dAlpha = 0;
 
             getCurrentEffect(EffectBitmap);
 
@@ -52,7 +52,7 @@ namespace GIFSlideshow
         private WriteableBitmap SetAlpha(WriteableBitmap _WbSource)
         {
             _wbEffect = new WriteableBitmap(_WbSource.PixelWidth, _WbSource.PixelHeight);
-            double dScale = _iAlpha / 6;
+            double dScale = _dAlpha / 6;
             for (int y = 0; y < _WbSource.PixelHeight; y++)
             {
                 for (int x = 0; x < _WbSource.PixelWidth; x++)
