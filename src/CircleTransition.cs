@@ -35,17 +35,17 @@ namespace GIFSlideshow
             if (imageBg == null)
             {
                 JpegEncoder jpgencoder = new JpegEncoder();
-                string strA = jpgencoder.EncodeToString(EffectBitmap);
+                string strBase64 = jpgencoder.EncodeToString(EffectBitmap);
                 // The encoder's string output is Base64, so it is decoded back to JPEG bytes
                 // before BitmapImage can read it.
-                byte[] bAs = Convert.FromBase64String(strA);
+                byte[] bJpeg = Convert.FromBase64String(strBase64);
 
-                MemoryStream streamA = new MemoryStream(bAs);
+                MemoryStream streamJpeg = new MemoryStream(bJpeg);
                 BitmapImage img = new BitmapImage();
-                img.SetSource(streamA);
+                img.SetSource(streamJpeg);
                 _imagebrush.ImageSource = img;
-                streamA.Dispose();
-                streamA.Close();
+                streamJpeg.Dispose();
+                streamJpeg.Close();
 
                 imageBg = new Image();
                 imageBg.Source = bgBitmap;
@@ -53,7 +53,7 @@ namespace GIFSlideshow
                 imageBg.Height = EffectBitmap.PixelHeight;
                 imageBg.Stretch = Stretch.Fill;
                 // The height cancels out, giving a step of 1/4.8, about 0.208.
-                _dScale = (double)EffectBitmap.PixelHeight / 4.8 / EffectBitmap.PixelHeight;
+                _dScale = EffectBitmap.PixelHeight / 4.8 / EffectBitmap.PixelHeight;
                 // The ellipse starts inscribed in the full frame. Its growth comes from the
                 // ScaleTransform, not from these sizes.
                 ellipse.Width = EffectBitmap.PixelWidth;
@@ -67,7 +67,7 @@ namespace GIFSlideshow
         /// Resizes the ellipse directly and also advances _currentScale, so calling it together
         /// with getCurrentEffect would double the growth per frame.
         /// </summary>
-        private void setEllpiseSize(WriteableBitmap EffectBitmap)
+        private void setEllipseSize(WriteableBitmap EffectBitmap)
         {
             
             _currentScale += _dScale;
