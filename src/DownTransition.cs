@@ -32,7 +32,7 @@ namespace GIFSlideshow
         }
         private void getCurrentEffect()
         {
-            trans.X = 00;
+            trans.X = 0;
             trans.Y = -_dHeightOffset * _iOffsetValue;
             _wbEffect.Render(imageSource, trans);
             _wbEffect.Invalidate();

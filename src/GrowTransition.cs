@@ -35,7 +35,7 @@ namespace GIFSlideshow
                 
                 // The height cancels out, so the step is always 1/6. The sixth call brings the
                 // scale to about 1.0, the full height.
-                _dScale = (double)EffectBitmap.PixelHeight / 6.0 / EffectBitmap.PixelHeight;
+                _dScale = EffectBitmap.PixelHeight / 6.0 / EffectBitmap.PixelHeight;
             }
             getCurrentEffect(EffectBitmap);
             return _wbEffect;

@@ -33,7 +33,7 @@ namespace GIFSlideshow
                 imageBg.Stretch = Stretch.Fill;
 
                 image.Stretch = Stretch.Fill;
-                 _dScale =(double)EffectBitmap.PixelWidth/6.0/EffectBitmap.PixelWidth;
+                 _dScale =EffectBitmap.PixelWidth/6.0/EffectBitmap.PixelWidth;
             }
 
             getCurrentRotateBitmap(EffectBitmap);

@@ -35,7 +35,7 @@ namespace GIFSlideshow
                 
                 // The width cancels out, so the step is always 1/6. After six calls the scale is
                 // about 1.0 and the picture spans the full width.
-                _dScale = (double)EffectBitmap.PixelWidth / 6.0 / EffectBitmap.PixelWidth;
+                _dScale = EffectBitmap.PixelWidth / 6.0 / EffectBitmap.PixelWidth;
                 
             }
             getCurrentEffect(EffectBitmap);

@@ -39,8 +39,8 @@ namespace GIFSlideshow
             {
                 imageSource = new Image();
                 imageSource.Source = EffectBitmap;
-                 _dCurrentWidth = (double)EffectBitmap.PixelWidth /6.0;
-                 _dCurrentHeight = (double)EffectBitmap.PixelHeight / 6.0;
+                 _dCurrentWidth = EffectBitmap.PixelWidth /6.0;
+                 _dCurrentHeight = EffectBitmap.PixelHeight / 6.0;
 
                 imageSource.Width = _dCurrentWidth;
                 imageSource.Height = _dCurrentHeight;

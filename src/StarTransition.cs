@@ -52,11 +52,11 @@ namespace GIFSlideshow
           if (_ImageBrush == null)
           {
               var jpegEncoder = new JpegEncoder();
-              string base64Str = jpegEncoder.EncodeToString((WriteableBitmap)bgwb);
+              string base64Str = jpegEncoder.EncodeToString(bgwb);
               byte[] FileToBytes = Convert.FromBase64String(base64Str);
               Stream strbg = new MemoryStream(FileToBytes);
 
-              string base64Str2 = jpegEncoder.EncodeToString((WriteableBitmap)bmp);
+              string base64Str2 = jpegEncoder.EncodeToString(bmp);
               byte[] FileToBytes2 = Convert.FromBase64String(base64Str2);
               Stream str = new MemoryStream(FileToBytes2);
 
