@@ -39,36 +39,36 @@ namespace GIFSlideshow
             {
                 imageBg = new Image();
 
-                ViscomsoftImageExt.IO.Jpeg.JpegEncoder jpgEncoder1 = new ViscomsoftImageExt.IO.Jpeg.JpegEncoder();
-string s1 = jpgEncoder1.EncodeToString(bgwb);
-byte[] b1 = Convert.FromBase64String(s1);
+                ViscomsoftImageExt.IO.Jpeg.JpegEncoder jpgEncoder = new ViscomsoftImageExt.IO.Jpeg.JpegEncoder();
+                string s1 = jpgEncoder.EncodeToString(bgwb);
+                byte[] b1 = Convert.FromBase64String(s1);
 
-System.IO.Stream stream1 = new System.IO.MemoryStream(b1);
+                System.IO.Stream stream1 = new System.IO.MemoryStream(b1);
 
-string s2 = jpgEncoder1.EncodeToString(bmp);
-byte[] b2 = Convert.FromBase64String(s2);
+                string s2 = jpgEncoder.EncodeToString(bmp);
+                byte[] b2 = Convert.FromBase64String(s2);
 
-System.IO.Stream stream2 = new System.IO.MemoryStream(b2);
+                System.IO.Stream stream2 = new System.IO.MemoryStream(b2);
 
-BitmapImage bitimg1 = new BitmapImage();
+                BitmapImage bitimg1 = new BitmapImage();
 
-bitimg1.SetSource(stream1);
-stream1.Dispose();
-stream1.Close();
+                bitimg1.SetSource(stream1);
+                stream1.Dispose();
+                stream1.Close();
 
-BitmapImage bitimg2 = new BitmapImage();
+                BitmapImage bitimg2 = new BitmapImage();
 
-bitimg2.SetSource(stream2);
-_ImageBrush = new ImageBrush();
-_ImageBrush.ImageSource = bitimg2;
+                bitimg2.SetSource(stream2);
+                _ImageBrush = new ImageBrush();
+                _ImageBrush.ImageSource = bitimg2;
 
-stream2.Dispose();
-stream2.Close();
+                stream2.Dispose();
+                stream2.Close();
 
-imageBg.Source = bgwb;
-imageBg.Width = bgwb.PixelWidth;
-imageBg.Height = bgwb.PixelHeight;
-                
+                imageBg.Source = bgwb;
+                imageBg.Width = bgwb.PixelWidth;
+                imageBg.Height = bgwb.PixelHeight;
+
                 canvas.Children.Add(imageBg);
             }
             int iCanvasWidth = bmp.PixelWidth;
@@ -132,7 +132,7 @@ imageBg.Height = bgwb.PixelHeight;
         }
         private void AddPointWidth(double CanvasWidth, double CanvasHeight)
         {
-            //Create Widh Points
+            //Create Width Points
             int iCenterX = (int)(CanvasWidth / 2);
             int iCenterY = (int)(CanvasHeight / 2);
             int iWidth = (int)(CanvasWidth) / 6;
@@ -201,23 +201,23 @@ imageBg.Height = bgwb.PixelHeight;
             //Create Height Points
             int iCenterX = (int)(CanvasWidth / 2);
             int iCenterY = (int)(CanvasHeight / 2);
-            int iWidth = (int)(CanvasHeight) / 6;
+            int iHeight = (int)(CanvasHeight) / 6;
 
             Point pointCenter = new Point(iCenterX, iCenterY);
             Point point1 = new Point(0, 0);
-            Point point2 = new Point(0, iWidth);
-            Point point3 = new Point(0, (iWidth * 2));
-            Point point4 = new Point(0, (iWidth * 3));
-            Point point5 = new Point(0, (iWidth * 4));
-            Point point6 = new Point(0, (iWidth * 5));
+            Point point2 = new Point(0, iHeight);
+            Point point3 = new Point(0, (iHeight * 2));
+            Point point4 = new Point(0, (iHeight * 3));
+            Point point5 = new Point(0, (iHeight * 4));
+            Point point6 = new Point(0, (iHeight * 5));
             Point point7 = new Point(0, CanvasHeight);
 
             Point point8 = new Point(CanvasWidth, 0);
-            Point point9 = new Point(CanvasWidth, iWidth);
-            Point point10 = new Point(CanvasWidth, (iWidth * 2));
-            Point point11 = new Point(CanvasWidth, (iWidth * 3));
-            Point point12 = new Point(CanvasWidth, (iWidth * 4));
-            Point point13 = new Point(CanvasWidth, (iWidth * 5));
+            Point point9 = new Point(CanvasWidth, iHeight);
+            Point point10 = new Point(CanvasWidth, (iHeight * 2));
+            Point point11 = new Point(CanvasWidth, (iHeight * 3));
+            Point point12 = new Point(CanvasWidth, (iHeight * 4));
+            Point point13 = new Point(CanvasWidth, (iHeight * 5));
             Point point14 = new Point(CanvasWidth, CanvasHeight);
 
             ScannerPointCollection1Y.Add(pointCenter);
