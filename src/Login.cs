@@ -12,7 +12,7 @@ namespace GIFSlideshow
     {
         private IsolatedStorageSettings appSettings = IsolatedStorageSettings.ApplicationSettings;               // 获取存贮字典句柄
         
-        private EventArgs e2 = new EventArgs();     // 消息事件
+        private EventArgs messageArgs = new EventArgs();     // 消息事件
         public string strValue = "";              // 消息内容
         
         /// <summary>
@@ -44,10 +44,7 @@ namespace GIFSlideshow
         /// </summary>
         public void Connect(string strUserName, string strUserPassword)
         {
-            string strSqlName = strUserName;                               // 获取用户名
-            string strPassword = strUserPassword;                          // 获取用户密码
-
-            string strparameter = string.Format("?username={0}&password={1}", Uri.EscapeDataString(strSqlName ?? ""), Uri.EscapeDataString(strPassword ?? ""));    // 字符串打包
+            string strparameter = string.Format("?username={0}&password={1}", Uri.EscapeDataString(strUserName ?? ""), Uri.EscapeDataString(strUserPassword ?? ""));    // 字符串打包
             Uri uri = new Uri("http://www.gallery-login.example/social-galleries/index.php/login2/" + strparameter, UriKind.Absolute);    // 登陆路径
             
             WebClient webClient = new WebClient();
@@ -69,7 +66,7 @@ namespace GIFSlideshow
                 reader.Close();
                 if (allResult == "success")
                 {
-                    string strSqlName = txtUser.Text;                              // 获取用户名
+                    string strUserName = txtUser.Text;                              // 获取用户名
                     string strPassword = txtPass.Password;                         // 获取用户密码
                     
                     _bIsNeedResetLogin = false;                                // 重置登陆标志
@@ -78,20 +75,20 @@ namespace GIFSlideshow
                     strValue = "Login Successful, You may click save \nbutton to save your photo.";        // 信息显示
                     (System.Windows.Application.Current as App)._AppMessageContent = (System.Windows.Application.Current as App).strbinding.strLoginSuccess;
 
-                    MessageBoxChange.Invoke(this, e2);
+                    MessageBoxChange.Invoke(this, messageArgs);
 
                     // 将用户名和密码写到存储文件中
-                    using (IsolatedStorageFile statfile1 = IsolatedStorageFile.GetUserStoreForApplication())
+                    using (IsolatedStorageFile statefile = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        using (IsolatedStorageFileStream statefilestream = new IsolatedStorageFileStream("Data.txt", FileMode.Create, statfile1))
+                        using (IsolatedStorageFileStream statefilestream = new IsolatedStorageFileStream("Data.txt", FileMode.Create, statefile))
                         {
                             using (StreamWriter statefilewriter = new StreamWriter(statefilestream))
                             {
-                                string strBool = "UserName:" + strSqlName + ";" + "Password:" + strPassword + ";";
-                                statefilewriter.WriteLine(strBool);
+                                string strData = "UserName:" + strUserName + ";" + "Password:" + strPassword + ";";
+                                statefilewriter.WriteLine(strData);
                                 statefilewriter.Close();
 
-                                statfile1.Dispose();
+                                statefile.Dispose();
                             }
                         }
                     }
@@ -103,7 +100,7 @@ namespace GIFSlideshow
                     strValue = "Username and/or password is wrong.\nmake sure you received your email \nand activate your account.";
                     (System.Windows.Application.Current as App)._AppMessageContent = (System.Windows.Application.Current as App).strbinding.strLoginFailed;
 
-                    this.MessageBoxChange.Invoke(this, e2);
+                    this.MessageBoxChange.Invoke(this, messageArgs);
                     this.DialogResult = false;
                 }
             }
@@ -118,16 +115,16 @@ namespace GIFSlideshow
         {
             if (txtUser.Text == "")
             {
-                string strTilte = (System.Windows.Application.Current as App).strbinding.strUserNameError;
-                MessageBox.Show(strTilte);
+                string strMessage = (System.Windows.Application.Current as App).strbinding.strUserNameError;
+                MessageBox.Show(strMessage);
                 return;
             }
             else
             {
                 if (txtPass.Password == "")
                 {
-                    string strTilte = (System.Windows.Application.Current as App).strbinding.strUserPasswordError;
-                    MessageBox.Show(strTilte);
+                    string strMessage = (System.Windows.Application.Current as App).strbinding.strUserPasswordError;
+                    MessageBox.Show(strMessage);
                     return;
                 }
             }
