@@ -41,7 +41,7 @@ namespace gifenc
         private int iFrameTime = 1;
         private int EffectIndex;
         private int EffectListIndex;
-        private bool _bIsOnlyOneEffct =false;
+        private bool _bIsOnlyOneEffect =false;
         private bool _bIsSplitEffect=false;
 
         private List<int> EffectIndexList = new List<int>();
@@ -64,7 +64,7 @@ namespace gifenc
         {
             if (EffectIndexList.Count == 1)
             {
-                _bIsOnlyOneEffct = true;
+                _bIsOnlyOneEffect = true;
             }
             effects = new SplitTransition();
             _bIsSplitEffect = true;
@@ -173,13 +173,12 @@ namespace gifenc
            
 
 
-            int count = EffectIndexList.Count;
 
 
               if ((iFrameTime-1) % 6 == 0)
               {
 
-                  _bIsOnlyOneEffct = false;
+                  _bIsOnlyOneEffect = false;
                   EffectIndex = EffectIndexList[EffectListIndex];
                   EffectListIndex++;
 
