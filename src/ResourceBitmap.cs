@@ -12,10 +12,10 @@ namespace GIFSlideshow
         public WriteableBitmap getResourceBitmap(string strFilePath)
         {
             StreamResourceInfo source = Application.GetResourceStream(new Uri(strFilePath, UriKind.RelativeOrAbsolute));
-            BitmapImage _currenBitmap = new BitmapImage();
-            _currenBitmap.SetSource(source.Stream);
+            BitmapImage _currentBitmap = new BitmapImage();
+            _currentBitmap.SetSource(source.Stream);
 
-            _wbCurrentBitmap = new WriteableBitmap(_currenBitmap);
+            _wbCurrentBitmap = new WriteableBitmap(_currentBitmap);
             _wbCurrentBitmap.Invalidate();
 
             source.Stream.Dispose();

@@ -23,7 +23,7 @@ namespace GIFSlideshow
         private int _iEffectIndex;                                  // 当前选中特效序号
         private ResourceBitmap resource = new ResourceBitmap();     // 资源加载类
 
-        private int _iInterVal = 10;                                // 延时
+        private int _iInterval = 10;                                // 延时
         private int _iCurrentEffectIndex;                                       // 当前载入的特效
 
         private List<CurrentEffectImage> CurrentEffectImageList = new List<CurrentEffectImage>();     // 当前特效列表
@@ -114,7 +114,7 @@ namespace GIFSlideshow
         /// </summary>
         void CompositionTarget_Rendering(object sender, System.EventArgs args)
         {
-            if (_iInterVal >= 10)
+            if (_iInterval >= 10)
             {
                 for (int i = 0; i < 20; i++)
                 {
@@ -127,10 +127,10 @@ namespace GIFSlideshow
                     _iCurrentEffectIndex = 0;
                 }
 
-                _iInterVal = 0;
+                _iInterval = 0;
             }
 
-            _iInterVal++;
+            _iInterval++;
         }
 
         /// <summary>
