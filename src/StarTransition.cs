@@ -54,29 +54,29 @@ namespace GIFSlideshow
               var jpegEncoder = new JpegEncoder();
               string base64Str = jpegEncoder.EncodeToString(bgwb);
               byte[] FileToBytes = Convert.FromBase64String(base64Str);
-              Stream strbg = new MemoryStream(FileToBytes);
+              Stream streamBg = new MemoryStream(FileToBytes);
 
               string base64Str2 = jpegEncoder.EncodeToString(bmp);
               byte[] FileToBytes2 = Convert.FromBase64String(base64Str2);
-              Stream str = new MemoryStream(FileToBytes2);
+              Stream stream = new MemoryStream(FileToBytes2);
 
 
               BitmapImage bitmap = new BitmapImage();
-              bitmap.SetSource(strbg);
+              bitmap.SetSource(streamBg);
 
               _wbBg = new WriteableBitmap(bitmap);
               _wbBg.Invalidate();
-              strbg.Dispose();
-              strbg.Close();
+              streamBg.Dispose();
+              streamBg.Close();
          
               BitmapImage bitmap2 = new BitmapImage();
-              bitmap2.SetSource(str);
+              bitmap2.SetSource(stream);
 
               _ImageBrush = new ImageBrush();
               _ImageBrush.ImageSource = bitmap2;
 
-              str.Dispose();
-              str.Close();
+              stream.Dispose();
+              stream.Close();
 
               imageBg.Source = _wbBg;
               imageBg.Width = _wbBg.PixelWidth;
